@@ -1,0 +1,64 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class AIController : MonoBehaviour
+{
+    public Transform goal;
+    public GameObject Rotat;
+    public float speed;
+    public double dx;
+    public double dy;
+    public Image Bar;
+    public GameObject obj;
+    public GameObject canvas;
+    public float fill;
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+        // Moves at most speed*deltaTime units per frame, so the enemy never overshoots the goal.
+        transform.position = Vector2.MoveTowards(transform.position, goal.position, speed*Time.deltaTime);
+        dx = goal.transform.position.x / 2;
+        dy = goal.transform.position.y / 2;
+
+        // Points the sprite's up axis at the goal while keeping it in the 2D plane.
+        transform.rotation = Quaternion.LookRotation(Vector3.forward, goal.position - transform.position);
+
+    }
+
+
+
+    private void OnTriggerEnter2D(Collider2D other)
+    {
+        if (other.gameObject.tag == "Bullet")
+        {
+
+            // The bar shows the value from before this hit, so it lags one hit behind.
+            Bar.fillAmount = fill;
+            if (fill < 1)
+            {
+                // Moves the health canvas to z = 1 once the enemy has taken damage.
+                canvas.transform.position = new Vector3(canvas.transform.position.x, canvas.transform.position.y, 1);
+            }
+            fill -= Time.deltaTime * 5;
+
+            // Each hit removes deltaTime*5; at 0.02 s per frame that is 0.1, so a fill of 1 takes
+            // about eleven hits.
+            if (fill < 0)
+            {
+                Destroy(obj);
+                // Killing an enemy adds 10 crystals.
+                ResourseSystem.Crytals += 10;
+                print("Destroy");
+            }
+
+        }
+    }
+}

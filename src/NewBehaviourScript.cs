@@ -1,0 +1,312 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Build cursor. Keys 1, 2 and 3 toggle the factory, generator and turret modes, and Space places
+/// the selected building if resources allow.
+/// </summary>
+public class NewBehaviourScript : MonoBehaviour
+{
+    public Sprite[] sprites = new Sprite[4];
+    public Text WarTxt;
+
+    string Txt = " ";
+
+ 
+    public GameObject[] obj;
+
+
+    /// <summary>
+    /// active, active1 and active2 are separate flags, so more than one mode can be on at once. In
+    /// that case a single Space press can try to build each of them.
+    /// </summary>
+    bool active, active1, active2, rot;
+
+    public float VarRotation;
+
+
+    private void FixedUpdate()
+    {
+
+        // GetKeyUp is read in FixedUpdate, so a release that happens in a frame with no physics
+        // step can be missed.
+        if (Input.GetKeyUp(KeyCode.Alpha1))
+        {
+
+            if (active)
+            {
+
+                GetComponent<SpriteRenderer>().sprite = sprites[0];
+
+                active = false;
+            }
+            else
+            {
+
+
+                GetComponent<SpriteRenderer>().sprite = sprites[1];
+
+
+
+                active = true;
+            }
+        }
+
+
+
+        if (Input.GetKeyUp(KeyCode.Space))
+        {
+
+
+
+            if (active)
+            {
+
+
+                // Factory cost: 25 energy and 50 matter. The check comes before the deduction, so
+                // the totals never go below zero here.
+                if (ResourseSystem.Energy >= 25 && ResourseSystem.Matter >= 50)
+                {
+                    Instantiate(obj[0], new Vector3(transform.position.x, transform.position.y, -1), Quaternion.identity);
+                    ResourseSystem.Energy -= 25;
+                    ResourseSystem.Matter -= 50;
+                    GetComponent<SpriteRenderer>().sprite = sprites[0];
+                    // A successful build clears the mode and the sprite. A failed one keeps the
+                    // mode on, so the player can try again.
+                    active = false;
+
+                }
+                else
+                {
+                    Txt = "Недостатньо ресурсів для зведення Заводу";
+                    WarTxt.text = Txt;
+                }
+
+
+            }
+
+
+
+
+
+
+
+
+
+        }
+    
+
+
+
+
+        if (Input.GetKeyUp(KeyCode.Alpha2))
+        {
+
+            if (active1)
+            {
+
+                GetComponent<SpriteRenderer>().sprite = sprites[0];
+
+                active1 = false;
+            }
+            else
+            {
+
+
+                GetComponent<SpriteRenderer>().sprite = sprites[2];
+
+                active1 = true;
+            }
+        }
+
+
+
+        if (Input.GetKeyUp(KeyCode.Space))
+        {
+
+
+
+            if (active1)
+            {
+
+
+                // Generator cost: 40 energy, 40 matter and 10 crystals.
+                if (ResourseSystem.Energy >= 40 && ResourseSystem.Matter >= 40 && ResourseSystem.Crytals >= 10)
+                {
+
+                    Instantiate(obj[1], new Vector3(transform.position.x, transform.position.y, -1), Quaternion.identity);
+
+
+                    ResourseSystem.Energy -= 40;
+                    ResourseSystem.Matter -= 40;
+                    ResourseSystem.Crytals -= 10;
+
+                    GetComponent<SpriteRenderer>().sprite = sprites[0];
+                    active1 = false;
+
+                }
+                else
+                {
+                    Txt = "Недостатньо ресурсів для зведення Генератора";
+                    WarTxt.text = Txt;
+                }
+
+
+            }
+
+
+
+
+        }
+
+
+
+        if (Input.GetKeyUp(KeyCode.Alpha3))
+        {
+
+            if (active2)
+            {
+
+                GetComponent<SpriteRenderer>().sprite = sprites[0];
+
+                active2 = false;
+            }
+            else
+            {
+
+
+                GetComponent<SpriteRenderer>().sprite = sprites[3];
+
+
+                active2 = true;
+            }
+        }
+
+
+
+        if (Input.GetKeyUp(KeyCode.Space))
+        {
+
+
+
+            if (active2)
+            {
+
+
+                // Turret cost: 60 energy and 100 matter.
+                if (ResourseSystem.Energy >= 60 && ResourseSystem.Matter >= 100)
+                {
+
+
+
+
+                    Instantiate(obj[2], new Vector3(transform.position.x, transform.position.y, -1), Quaternion.identity);
+
+
+
+                    ResourseSystem.Energy -= 60;
+                    ResourseSystem.Matter -= 100;
+           
+                    GetComponent<SpriteRenderer>().sprite = sprites[0];
+                    active2 = false;
+
+                }
+                else
+                {
+                    Txt = "Недостатньо ресурсів для зведення Турелі";
+                    WarTxt.text = Txt;
+                }
+
+
+
+            }
+
+
+
+
+
+
+
+        }
+
+
+
+    }
+
+    /// <summary>
+    /// Pressing X while touching a building dismantles it and gives back part of its cost.
+    /// </summary>
+    private void OnCollisionStay2D(Collision2D other)
+    {
+
+        string str = other.gameObject.tag;
+
+
+        if (Input.GetKeyUp(KeyCode.X))
+        {
+            switch (str)
+            {
+                case "Tower":
+
+                    Destroy(other.gameObject);
+                    ResourseSystem.Matter += 50;
+                    ResourseSystem.Energy += 30;
+
+
+                    break;
+
+                case "Generator":
+
+                    Destroy(other.gameObject);
+                    ResourseSystem.Energy += 20;
+                    ResourseSystem.Matter += 20;
+                    ResourseSystem.Crytals += 5;
+                    // Removes the +10 energy per tick that NewTAG added when this generator
+                    // started.
+                    ResourseSystem.EnergyCount -= 10;
+
+                    break;
+
+                case "Factory":
+
+                    Destroy(other.gameObject);
+                    ResourseSystem.Energy += 13;
+                    ResourseSystem.Matter += 25;
+
+
+                    break;
+
+
+            }
+
+
+
+
+
+
+
+        }
+
+
+
+
+    }
+
+
+
+
+
+
+
+
+
+
+
+
+
+
+
+
+
+
+}

@@ -1,0 +1,77 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Rocket repair. Each bullet hit while holding at least 500 energy, 500 matter and 500 crystals
+/// spends them and adds 0.2 to the repair fill.
+/// </summary>
+public class WallHP_And_Upgrade_System : MonoBehaviour
+{
+    string tagStore;
+    string Txt = " ";
+
+    public Image Bar;
+    public GameObject obj;
+    public GameObject player;
+    public GameObject canvas;
+    public float fill;
+    public Text WarTxt;
+    // Start is called before the first frame update
+    void Start()
+    {
+
+        
+        fill = 0;
+
+    }
+
+
+
+
+        private void OnTriggerEnter2D(Collider2D other)
+    {
+        if (other.gameObject.tag == "Bullet")
+        {
+
+            // The bar shows the fill from before this hit, so after five paid hits reach 1.0, one
+            // more bullet is needed to trigger the win.
+            Bar.fillAmount = fill;
+
+            if (Bar.fillAmount >= 1)
+            {
+                Txt = "Вітаємо, ви відремонтували свою ракету. Гру пройдено";
+                WarTxt.text = Txt;
+                Destroy(player);
+
+            }
+
+
+            if (ResourseSystem.Energy >= 500 && ResourseSystem.Matter >= 500 && ResourseSystem.Crytals >= 500)
+            {
+
+                ResourseSystem.Energy -= 500;
+                ResourseSystem.Matter -= 500;
+                ResourseSystem.Crytals -= 500;
+                // Float steps of 0.2 may add up to slightly less than 1.0, so the five-hit count
+                // is not guaranteed.
+                fill += 0.2f;
+
+
+            }
+
+
+
+
+        }
+
+    }
+
+
+
+
+
+
+
+
+
+}
