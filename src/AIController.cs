@@ -39,15 +39,13 @@ public class AIController : MonoBehaviour
     {
         if (other.gameObject.tag == "Bullet")
         {
-
-            // The bar shows the value from before this hit, so it lags one hit behind.
+            fill -= Time.deltaTime * 5;
             Bar.fillAmount = fill;
             if (fill < 1)
             {
                 // Moves the health canvas to z = 1 once the enemy has taken damage.
                 canvas.transform.position = new Vector3(canvas.transform.position.x, canvas.transform.position.y, 1);
             }
-            fill -= Time.deltaTime * 5;
 
             // Each hit removes deltaTime*5; at 0.02 s per frame that is 0.1, so a fill of 1 takes
             // about eleven hits.

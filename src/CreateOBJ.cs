@@ -28,8 +28,7 @@ public class CreateOBJ : MonoBehaviour
 
     /// <summary>
     /// Picks a random point in the ±190 square and retries while it falls in the excluded zone. A
-    /// point is accepted when fx &gt; 20, or when fx &lt; -20 and fy &gt; 20, or when the loop ends
-    /// because fy &lt; -20.
+    /// point is accepted anywhere outside the central square within 20 of the origin.
     /// </summary>
     void GenerationSpawnResXY()
     {
@@ -40,7 +39,7 @@ public class CreateOBJ : MonoBehaviour
             // newSpawnPosition rand not in range X by 20
             fx = Random.Range(-190f, 190f);
             fy = Random.Range(-190f, 190f);
-            if (fx > 20.0f || (fx < -20.0f && fy > 20.0f))
+            if (fx > 20.0f || fx < -20.0f || fy > 20.0f)
             {
                 break;
             }

@@ -33,19 +33,6 @@ public class WallHP_And_Upgrade_System : MonoBehaviour
         if (other.gameObject.tag == "Bullet")
         {
 
-            // The bar shows the fill from before this hit, so after five paid hits reach 1.0, one
-            // more bullet is needed to trigger the win.
-            Bar.fillAmount = fill;
-
-            if (Bar.fillAmount >= 1)
-            {
-                Txt = "Вітаємо, ви відремонтували свою ракету. Гру пройдено";
-                WarTxt.text = Txt;
-                Destroy(player);
-
-            }
-
-
             if (ResourseSystem.Energy >= 500 && ResourseSystem.Matter >= 500 && ResourseSystem.Crytals >= 500)
             {
 
@@ -56,6 +43,16 @@ public class WallHP_And_Upgrade_System : MonoBehaviour
                 // is not guaranteed.
                 fill += 0.2f;
 
+
+            }
+
+            Bar.fillAmount = fill;
+
+            if (Bar.fillAmount >= 1)
+            {
+                Txt = "Вітаємо, ви відремонтували свою ракету. Гру пройдено";
+                WarTxt.text = Txt;
+                Destroy(player);
 
             }
 
