@@ -11,7 +11,6 @@ public class Scene
     public const string Usage = "commands: hold KEYS SECONDS (KeyCode names, comma-separated: W,A,S,D, arrows, Alpha1-3, Space, X, Minus, Equals, Mouse0) | mouse X Y (1920 x 1080) | wait SECONDS";
 
     public GameObject Player, Stone, Enemy;
-    public Text HP, Warning, Energy;
 
     static Sprite Art(string name) => new Sprite { name = name };
 
@@ -75,8 +74,8 @@ public class Scene
 
         var controller = player.AddComponent<PlayerController>();
         controller.fill = 1;
-        controller.HPtxt = scene.HP = Label("HP");
-        controller.WarTxt = scene.Warning = Label("Warning");
+        controller.HPtxt = Label("HP");
+        var warning = controller.WarTxt = Label("Warning");
         controller.obj = player;
         var shooting = player.AddComponent<Shooting>();
         shooting.Bullet = bullet;
@@ -86,7 +85,7 @@ public class Scene
         shooting.sprites = new[] { idle, Art("shooting") };
         var builder = player.AddComponent<NewBehaviourScript>();
         builder.sprites = new[] { idle, Art("factory"), Art("generator"), Art("turret") };
-        builder.WarTxt = scene.Warning;
+        builder.WarTxt = warning;
         builder.obj = new[] { factory, generator, tower };
         camera.AddComponent<CamMove>().player = player;
 
@@ -94,7 +93,7 @@ public class Scene
         world.Stone = scene.Stone;
         world.Enemies = enemy;
         var resources = new GameObject("Resources").AddComponent<ResourseSystem>();
-        resources.txtE = scene.Energy = Label("Energy");
+        resources.txtE = Label("Energy");
         resources.txtM = Label("Matter");
         resources.txtS = Label("Stone");
         resources.txtC = Label("Crystals");
@@ -104,7 +103,7 @@ public class Scene
         repair.Bar = Child("Repair", rocket, 1).AddComponent<Image>();
         repair.Bar.fillAmount = 0;
         repair.player = player;
-        repair.WarTxt = scene.Warning;
+        repair.WarTxt = warning;
         return scene;
     }
 
