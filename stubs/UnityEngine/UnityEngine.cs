@@ -295,15 +295,17 @@ namespace UnityEngine
 
         public static void Run(float seconds)
         {
-            for (int n = (int)System.Math.Round(seconds / FrameTime); n > 0; n--) Frame();
+            for (int n = Frames(seconds); n > 0; n--) Frame();
         }
+
+        static int Frames(float seconds) => (int)System.Math.Round(seconds / FrameTime);
 
         internal static List<GameObject> ChildrenOf(GameObject parent) => objects.Where(o => o.transform.parent == parent.transform).ToList();
 
         internal static void Resume(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine.MoveNext())
-                routines.Add((owner, routine, frame + (routine.Current is WaitForSeconds wait ? (int)System.Math.Round(wait.seconds / FrameTime) : 1)));
+                routines.Add((owner, routine, frame + (routine.Current is WaitForSeconds wait ? Frames(wait.seconds) : 1)));
         }
 
         static void Frame()
@@ -319,7 +321,7 @@ namespace UnityEngine
                 routines.Remove(due);
                 Resume(due.owner, due.routine);
             }
-            foreach (var gone in doomed.ToList()) Remove(gone);
+            foreach (var gone in doomed) Remove(gone);
             doomed.Clear();
             Input.released.Clear();
             frame++;
