@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 public class Scene
 {
-    public const string Usage = "commands: hold KEYS SECONDS (KeyCode names, comma-separated: W,A,S,D, arrows, Alpha1-3, Space, X, Minus, Equals, Mouse0) | mouse X Y (1920 x 1080) | wait SECONDS";
+    public const string Usage = "commands: hold KEYS SECONDS (KeyCode names, comma-separated: W,A,S,D, arrows, Alpha1-3, Space, X, Minus, Equals, Mouse0) | mouse X Y (1920 x 1080) | wait SECONDS | frame SECONDS (frame time; physics steps every 0.02)";
 
     public GameObject Player, Stone, Enemy;
 
@@ -124,6 +124,7 @@ public class Scene
             }
             else if (words.Length == 3 && words[0] == "mouse") Host.Mouse(float.Parse(words[1]), float.Parse(words[2]));
             else if (words.Length == 2 && words[0] == "wait") Host.Run(float.Parse(words[1]));
+            else if (words.Length == 2 && words[0] == "frame" && float.Parse(words[1]) > 0) Host.FrameTime = float.Parse(words[1]);
             else return false;
             return true;
         }

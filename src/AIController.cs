@@ -12,6 +12,7 @@ public class AIController : MonoBehaviour
     public GameObject obj;
     public GameObject canvas;
     public float fill;
+    bool dead;
     // Start is called before the first frame update
     void Start()
     {
@@ -48,9 +49,11 @@ public class AIController : MonoBehaviour
             }
 
             // Each hit removes deltaTime*5; at 0.02 s per frame that is 0.1, so a fill of 1 takes
-            // about eleven hits.
-            if (fill < 0)
+            // about eleven hits. Destroy waits for the end of the frame, so bullets that hit in the
+            // same step still get here; dead lets only the first of them kill.
+            if (fill < 0 && !dead)
             {
+                dead = true;
                 Destroy(obj);
                 // Killing an enemy adds 10 crystals.
                 ResourseSystem.Crytals += 10;

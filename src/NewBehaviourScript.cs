@@ -22,14 +22,23 @@ public class NewBehaviourScript : MonoBehaviour
     /// </summary>
     bool active, active1, active2, rot;
 
+    /// <summary>
+    /// An X release read in Update waits in released for the next physics step, which acts on it
+    /// through dismantle, so each release dismantles once however many steps a frame runs.
+    /// </summary>
+    bool released, dismantle;
+
     public float VarRotation;
 
 
-    private void FixedUpdate()
+    private void Update()
     {
 
-        // GetKeyUp is read in FixedUpdate, so a release that happens in a frame with no physics
-        // step can be missed.
+        if (Input.GetKeyUp(KeyCode.X))
+        {
+            released = true;
+        }
+
         if (Input.GetKeyUp(KeyCode.Alpha1))
         {
 
@@ -233,6 +242,12 @@ public class NewBehaviourScript : MonoBehaviour
 
     }
 
+    private void FixedUpdate()
+    {
+        dismantle = released;
+        released = false;
+    }
+
     /// <summary>
     /// Pressing X while touching a building dismantles it and gives back part of its cost.
     /// </summary>
@@ -242,7 +257,7 @@ public class NewBehaviourScript : MonoBehaviour
         string str = other.gameObject.tag;
 
 
-        if (Input.GetKeyUp(KeyCode.X))
+        if (dismantle)
         {
             switch (str)
             {

@@ -14,7 +14,7 @@ public class Shooting : MonoBehaviour
     /// </summary>
     float ttt = 0.2f;
 
-    void FixedUpdate()
+    void Update()
     {
 
         if (Input.GetMouseButton(0))

@@ -169,6 +169,13 @@ public class GameTests
         Assert.Equal("Недостатньо ресурсів для зведення Турелі", Text("Warning"));
         Assert.Empty(Tagged("Tower"));
         Assert.Equal((2475, 99, 2500, 2500), Resources());
+        // A key release counts once, whether its frame runs two physics steps or none.
+        Host.FrameTime = 0.01f;
+        Do("hold Alpha2 0");
+        Assert.Equal("generator", Sprite());
+        Host.FrameTime = 0.04f;
+        Do("hold Alpha1 0");
+        Assert.Equal("factory", Sprite());
     }
 
     [Fact]
@@ -176,7 +183,8 @@ public class GameTests
     {
         Do("hold Alpha2 0", "hold Space 0", "wait 0.04");
         Assert.Equal(10, ResourseSystem.EnergyCount);
-        Do("hold X 0");
+        Host.FrameTime = 0.04f;
+        Do("hold X 0", "wait 0.04");
         Assert.Empty(Tagged("Generator"));
         Assert.Equal((2480, 2480, 2500, 2495), Resources());
         Assert.Equal(0, ResourseSystem.EnergyCount);
@@ -239,5 +247,6 @@ public class GameTests
         Assert.False(scene.Do("hold Q 1"));
         Assert.False(scene.Do("wait soon"));
         Assert.False(scene.Do("fly 1"));
+        Assert.False(scene.Do("frame 0"));
     }
 }

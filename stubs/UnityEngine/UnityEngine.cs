@@ -76,7 +76,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime => Host.FrameTime;
+        public static float deltaTime => Host.stepping ? Host.FixedTime : Host.FrameTime;
     }
 
     public static class Screen
@@ -267,14 +267,18 @@ namespace UnityEngine
     // The engine's own side: the frame loop, and the input that the start and the tests feed it.
     public static class Host
     {
-        public const float FrameTime = 0.02f;
+        // Physics steps every FixedTime. A frame may be set shorter or longer: it then runs zero or several steps.
+        public const float FixedTime = 0.02f;
+        public static float FrameTime = FixedTime;
+        internal static bool stepping;
         internal static List<GameObject> objects = new(), doomed = new();
         static List<(MonoBehaviour owner, IEnumerator routine, int frame)> routines = new();
         static HashSet<(Collider2D, Collider2D)> touching = new();
         static Dictionary<(System.Type, string), MethodInfo> methods = new();
         static int frame;
+        static double clock, physics;
 
-        public static float time => frame * FrameTime;
+        public static float time => (float)clock;
         public static List<GameObject> Live => objects.Where(o => o.activeInHierarchy).ToList();
         public static void Hold(params KeyCode[] keys) => Input.held.UnionWith(keys);
         public static void Mouse(float x, float y) => Input.mousePosition = new Vector3(x, y, 0);
@@ -290,6 +294,8 @@ namespace UnityEngine
             objects.Clear(); doomed.Clear(); routines.Clear(); touching.Clear();
             Input.held.Clear(); Input.released.Clear();
             frame = 0;
+            clock = physics = 0;
+            FrameTime = FixedTime;
             Random.generator = new System.Random(0);
         }
 
@@ -313,8 +319,13 @@ namespace UnityEngine
             var live = Live;
             var scripts = live.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
             foreach (var script in scripts.Where(s => !s.started)) { script.started = true; Send(script, "Start"); }
-            foreach (var script in scripts) Send(script, "FixedUpdate");
-            Contacts(live);
+            for (clock += FrameTime; physics + FixedTime <= clock + 1e-6; physics += FixedTime)
+            {
+                stepping = true;
+                foreach (var script in scripts) Send(script, "FixedUpdate");
+                Contacts(live);
+                stepping = false;
+            }
             foreach (var script in scripts) Send(script, "Update");
             foreach (var due in routines.Where(r => r.frame <= frame && live.Contains(r.owner.gameObject)).ToList())
             {
