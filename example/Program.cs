@@ -124,7 +124,7 @@ public class Scene
             }
             else if (words.Length == 3 && words[0] == "mouse") Host.Mouse(float.Parse(words[1]), float.Parse(words[2]));
             else if (words.Length == 2 && words[0] == "wait") Host.Run(float.Parse(words[1]));
-            else if (words.Length == 2 && words[0] == "frame" && float.Parse(words[1]) > 0) Host.FrameTime = float.Parse(words[1]);
+            else if (words.Length == 2 && words[0] == "frame" && float.Parse(words[1]) is var frameTime && frameTime > 0) Host.FrameTime = frameTime;
             else return false;
             return true;
         }

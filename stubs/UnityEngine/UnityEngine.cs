@@ -272,10 +272,9 @@ namespace UnityEngine
         public static float FrameTime = FixedTime;
         internal static bool stepping;
         internal static List<GameObject> objects = new(), doomed = new();
-        static List<(MonoBehaviour owner, IEnumerator routine, int frame)> routines = new();
+        static List<(MonoBehaviour owner, IEnumerator routine, double due)> routines = new();
         static HashSet<(Collider2D, Collider2D)> touching = new();
         static Dictionary<(System.Type, string), MethodInfo> methods = new();
-        static int frame;
         static double clock, physics;
 
         public static float time => (float)clock;
@@ -293,7 +292,6 @@ namespace UnityEngine
         {
             objects.Clear(); doomed.Clear(); routines.Clear(); touching.Clear();
             Input.held.Clear(); Input.released.Clear();
-            frame = 0;
             clock = physics = 0;
             FrameTime = FixedTime;
             Random.generator = new System.Random(0);
@@ -311,15 +309,16 @@ namespace UnityEngine
         internal static void Resume(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine.MoveNext())
-                routines.Add((owner, routine, frame + (routine.Current is WaitForSeconds wait ? Frames(wait.seconds) : 1)));
+                routines.Add((owner, routine, clock + (routine.Current is WaitForSeconds wait ? wait.seconds : FrameTime)));
         }
 
         static void Frame()
         {
             var live = Live;
             var scripts = live.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+            clock += FrameTime;
             foreach (var script in scripts.Where(s => !s.started)) { script.started = true; Send(script, "Start"); }
-            for (clock += FrameTime; physics + FixedTime <= clock + 1e-6; physics += FixedTime)
+            for (; physics + FixedTime <= clock + 1e-6; physics += FixedTime)
             {
                 stepping = true;
                 foreach (var script in scripts) Send(script, "FixedUpdate");
@@ -327,7 +326,7 @@ namespace UnityEngine
                 stepping = false;
             }
             foreach (var script in scripts) Send(script, "Update");
-            foreach (var due in routines.Where(r => r.frame <= frame && live.Contains(r.owner.gameObject)).ToList())
+            foreach (var due in routines.Where(r => r.due <= clock + 1e-6 && live.Contains(r.owner.gameObject)).ToList())
             {
                 routines.Remove(due);
                 Resume(due.owner, due.routine);
@@ -335,7 +334,6 @@ namespace UnityEngine
             foreach (var gone in doomed) Remove(gone);
             doomed.Clear();
             Input.released.Clear();
-            frame++;
         }
 
         static void Remove(GameObject gone)
