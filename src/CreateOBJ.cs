@@ -8,7 +8,7 @@ public class CreateOBJ : MonoBehaviour
     public float x;
     public float y;
 
-    float ttt = 3f;
+    float spawnTimer = 3f;
 
     void Start()
     {
@@ -53,10 +53,10 @@ public class CreateOBJ : MonoBehaviour
     void SpawnEnemies()
     {
         // Counts down by the fixed timestep, so one enemy spawns every 3 seconds.
-        ttt = ttt - Time.deltaTime;
-        if (ttt <= 0)
+        spawnTimer = spawnTimer - Time.deltaTime;
+        if (spawnTimer <= 0)
         {
-            ttt = 3f;
+            spawnTimer = 3f;
             GenerationSpawnResXY();
             // Spawns at z = -1, the same z used for stones and buildings.
             Instantiate(Enemies, new Vector3(x, y, -1), Quaternion.identity);

@@ -12,7 +12,7 @@ public class Shooting : MonoBehaviour
     /// Fires one shot every 0.2 s while the button is held. Each shot costs 1 energy with no lower
     /// limit, so energy can go negative.
     /// </summary>
-    float ttt = 0.2f;
+    float fireTimer = 0.2f;
 
     void Update()
     {
@@ -22,11 +22,11 @@ public class Shooting : MonoBehaviour
             // Shows the shooting sprite while the button is held. The idle sprite returns on
             // release.
             player.GetComponent<SpriteRenderer>().sprite = sprites[1];
-            ttt -= Time.deltaTime;
+            fireTimer -= Time.deltaTime;
        
-            if (ttt <= 0)
+            if (fireTimer <= 0)
             {
-                ttt = 0.2f;
+                fireTimer = 0.2f;
                 Fire();
 
 
