@@ -17,10 +17,10 @@ public class NewBehaviourScript : MonoBehaviour
 
 
     /// <summary>
-    /// active, active1 and active2 are separate flags, so more than one mode can be on at once. In
-    /// that case a single Space press can try to build each of them.
+    /// The three modes are separate flags, so more than one mode can be on at once. In that case a
+    /// single Space press can try to build each of them.
     /// </summary>
-    bool active, active1, active2, rot;
+    bool factoryMode, generatorMode, turretMode, rot;
 
     /// <summary>
     /// An X release read in Update waits in released for the next physics step, which acts on it
@@ -42,12 +42,12 @@ public class NewBehaviourScript : MonoBehaviour
         if (Input.GetKeyUp(KeyCode.Alpha1))
         {
 
-            if (active)
+            if (factoryMode)
             {
 
                 GetComponent<SpriteRenderer>().sprite = sprites[0];
 
-                active = false;
+                factoryMode = false;
             }
             else
             {
@@ -57,7 +57,7 @@ public class NewBehaviourScript : MonoBehaviour
 
 
 
-                active = true;
+                factoryMode = true;
             }
         }
 
@@ -68,7 +68,7 @@ public class NewBehaviourScript : MonoBehaviour
 
 
 
-            if (active)
+            if (factoryMode)
             {
 
 
@@ -82,7 +82,7 @@ public class NewBehaviourScript : MonoBehaviour
                     GetComponent<SpriteRenderer>().sprite = sprites[0];
                     // A successful build clears the mode and the sprite. A failed one keeps the
                     // mode on, so the player can try again.
-                    active = false;
+                    factoryMode = false;
 
                 }
                 else
@@ -111,12 +111,12 @@ public class NewBehaviourScript : MonoBehaviour
         if (Input.GetKeyUp(KeyCode.Alpha2))
         {
 
-            if (active1)
+            if (generatorMode)
             {
 
                 GetComponent<SpriteRenderer>().sprite = sprites[0];
 
-                active1 = false;
+                generatorMode = false;
             }
             else
             {
@@ -124,7 +124,7 @@ public class NewBehaviourScript : MonoBehaviour
 
                 GetComponent<SpriteRenderer>().sprite = sprites[2];
 
-                active1 = true;
+                generatorMode = true;
             }
         }
 
@@ -135,7 +135,7 @@ public class NewBehaviourScript : MonoBehaviour
 
 
 
-            if (active1)
+            if (generatorMode)
             {
 
 
@@ -151,7 +151,7 @@ public class NewBehaviourScript : MonoBehaviour
                     ResourseSystem.Crytals -= 10;
 
                     GetComponent<SpriteRenderer>().sprite = sprites[0];
-                    active1 = false;
+                    generatorMode = false;
 
                 }
                 else
@@ -173,12 +173,12 @@ public class NewBehaviourScript : MonoBehaviour
         if (Input.GetKeyUp(KeyCode.Alpha3))
         {
 
-            if (active2)
+            if (turretMode)
             {
 
                 GetComponent<SpriteRenderer>().sprite = sprites[0];
 
-                active2 = false;
+                turretMode = false;
             }
             else
             {
@@ -187,7 +187,7 @@ public class NewBehaviourScript : MonoBehaviour
                 GetComponent<SpriteRenderer>().sprite = sprites[3];
 
 
-                active2 = true;
+                turretMode = true;
             }
         }
 
@@ -198,7 +198,7 @@ public class NewBehaviourScript : MonoBehaviour
 
 
 
-            if (active2)
+            if (turretMode)
             {
 
 
@@ -217,7 +217,7 @@ public class NewBehaviourScript : MonoBehaviour
                     ResourseSystem.Matter -= 100;
            
                     GetComponent<SpriteRenderer>().sprite = sprites[0];
-                    active2 = false;
+                    turretMode = false;
 
                 }
                 else
