@@ -254,12 +254,9 @@ public class NewBehaviourScript : MonoBehaviour
     private void OnCollisionStay2D(Collision2D other)
     {
 
-        string str = other.gameObject.tag;
-
-
         if (dismantle)
         {
-            switch (str)
+            switch (other.gameObject.tag)
             {
                 case "Tower":
 

@@ -39,7 +39,7 @@ public class PlayerController : MonoBehaviour
         float dirX = Input.GetAxis("Horizontal");
         float dirY = Input.GetAxis("Vertical");
         Vector2 DirSquare = new Vector2(dirX, dirY);
-        rb.MovePosition((Vector2)rb.position + DirSquare * speed * Time.deltaTime);
+        rb.MovePosition(rb.position + DirSquare * speed * Time.deltaTime);
 
         // Mouse offset from the screen centre. This assumes the player stays at the centre of the
         // screen.
@@ -49,7 +49,6 @@ public class PlayerController : MonoBehaviour
 
         var x = (float)dx;
         var y = (float)dy;
-        var z = 500f;
 
         // The arguments are (x, y), not (y, x), so the angle is measured from the up axis. For
         // example, with the mouse to the right, atan2(1,0) = 90°, and negating it gives -90° about
@@ -62,7 +61,7 @@ public class PlayerController : MonoBehaviour
         var q1 = Quaternion.Euler(0, 0,-angleInDegrees);
 
         // Turns at most 500° per second toward the mouse.
-        transform.rotation = Quaternion.RotateTowards(transform.rotation, q1, Time.deltaTime * z);
+        transform.rotation = Quaternion.RotateTowards(transform.rotation, q1, Time.deltaTime * 500f);
        
 
 
