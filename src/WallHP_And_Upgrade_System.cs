@@ -39,8 +39,6 @@ public class WallHP_And_Upgrade_System : MonoBehaviour
                 ResourseSystem.Energy -= 500;
                 ResourseSystem.Matter -= 500;
                 ResourseSystem.Crytals -= 500;
-                // Float steps of 0.2 may add up to slightly less than 1.0, so the five-hit count
-                // is not guaranteed.
                 fill += 0.2f;
 
 
