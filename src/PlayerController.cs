@@ -58,10 +58,10 @@ public class PlayerController : MonoBehaviour
 
         var angleInDegrees = 360 * angle / (2 * Mathf.PI);
       
-        var q1 = Quaternion.Euler(0, 0,-angleInDegrees);
+        var targetRotation = Quaternion.Euler(0, 0,-angleInDegrees);
 
         // Turns at most 500° per second toward the mouse.
-        transform.rotation = Quaternion.RotateTowards(transform.rotation, q1, Time.deltaTime * 500f);
+        transform.rotation = Quaternion.RotateTowards(transform.rotation, targetRotation, Time.deltaTime * 500f);
        
 
 
