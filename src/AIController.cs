@@ -48,7 +48,7 @@ public class AIController : MonoBehaviour
                 canvas.transform.position = new Vector3(canvas.transform.position.x, canvas.transform.position.y, 1);
             }
 
-            // Each hit removes deltaTime*5; at 0.02 s per frame that is 0.1, so a fill of 1 takes
+            // Each hit removes deltaTime*5, 0.1 at the 0.02 s physics step, so a fill of 1 takes
             // about eleven hits. Destroy waits for the end of the frame, so bullets that hit in the
             // same step still get here; dead lets only the first of them kill.
             if (fill < 0 && !dead)
